@@ -811,7 +811,7 @@ namespace PSPShuffle {
 			try {
 				string[] aryDrives = Directory.GetLogicalDrives();
 				for(int i=0; i<aryDrives.Length; i++) {
-					string sDrive = aryDrives[i] + @"\PSP\SAVEDATA";
+					string sDrive = Path.Combine(aryDrives[i], @"PSP\SAVEDATA");
 					DirectoryInfo diPSP = new DirectoryInfo(sDrive);
 					if(diPSP.Exists) {
 						this.lblPSPStatus.Text = "PSP Connected!";
@@ -976,25 +976,25 @@ namespace PSPShuffle {
 								txtPSPFreeSpace.Text = this.getPSPFreeSpace().ToString();
 								
 								if(this.mnuVideoStructure.Checked.Equals(true))
-									this.shuffle(txtPSPDrive.Text + @"MP_ROOT\100MNV01", Convert.ToDouble(this.tbVideos.Value), "video", false,true);
+									this.shuffle(txtPSPDrive.Text + @"\MP_ROOT\100MNV01", Convert.ToDouble(this.tbVideos.Value), "video", false,true);
 								else
-									this.shuffle(txtPSPDrive.Text + @"MP_ROOT\100MNV01", Convert.ToDouble(this.tbVideos.Value), "video", false,false);
+									this.shuffle(txtPSPDrive.Text + @"\MP_ROOT\100MNV01", Convert.ToDouble(this.tbVideos.Value), "video", false,false);
 
 								if(this.tbMusic.Value == 0)
 									if(this.mnuPhotoStructure.Checked.Equals(true))
-										this.shuffle(txtPSPDrive.Text + @"PSP\PHOTO", Convert.ToDouble(this.tbPhotos.Value), "photo", true,true);
+										this.shuffle(txtPSPDrive.Text + @"\PSP\PHOTO", Convert.ToDouble(this.tbPhotos.Value), "photo", true,true);
 									else
-										this.shuffle(txtPSPDrive.Text + @"PSP\PHOTO", Convert.ToDouble(this.tbPhotos.Value), "photo", true,false);
+										this.shuffle(txtPSPDrive.Text + @"\PSP\PHOTO", Convert.ToDouble(this.tbPhotos.Value), "photo", true,false);
 								else
 									if(this.mnuPhotoStructure.Checked.Equals(true))
-										this.shuffle(txtPSPDrive.Text + @"PSP\PHOTO", Convert.ToDouble(this.tbPhotos.Value), "photo", false,true);
+										this.shuffle(txtPSPDrive.Text + @"\PSP\PHOTO", Convert.ToDouble(this.tbPhotos.Value), "photo", false,true);
 									else
-										this.shuffle(txtPSPDrive.Text + @"PSP\PHOTO", Convert.ToDouble(this.tbPhotos.Value), "photo", false,false);
+										this.shuffle(txtPSPDrive.Text + @"\PSP\PHOTO", Convert.ToDouble(this.tbPhotos.Value), "photo", false,false);
 
 								if(this.mnuMusicStructure.Checked.Equals(true))
-									this.shuffle(txtPSPDrive.Text + @"PSP\MUSIC", Convert.ToDouble(this.tbMusic.Value), "music", true,true);
+									this.shuffle(txtPSPDrive.Text + @"\PSP\MUSIC", Convert.ToDouble(this.tbMusic.Value), "music", true,true);
 								else
-									this.shuffle(txtPSPDrive.Text + @"PSP\MUSIC", Convert.ToDouble(this.tbMusic.Value), "music", true,false);
+									this.shuffle(txtPSPDrive.Text + @"\PSP\MUSIC", Convert.ToDouble(this.tbMusic.Value), "music", true,false);
 
 								status.setLabel("Done.");
 								status.setProgress(0);
