@@ -2,7 +2,6 @@
 // It answers only the query PSP Shuffle makes, "SELECT Size|FreeSpace FROM Win32_LogicalDisk WHERE deviceID = '...'",
 // from that drive of this file system (System.IO.DriveInfo).
 namespace System.Management {
-	using System;
 	using System.Collections;
 	using System.IO;
 

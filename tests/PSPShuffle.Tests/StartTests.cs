@@ -1,5 +1,4 @@
 namespace PSPShuffle.Tests {
-	using System;
 	using System.Collections;
 	using System.IO;
 	using System.Windows.Forms;

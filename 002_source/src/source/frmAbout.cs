@@ -1,5 +1,4 @@
 namespace PSPShuffle {
-	using System;
 	using System.Windows.Forms;
 
 	public class frmAbout : System.Windows.Forms.Form {

@@ -1,5 +1,4 @@
 namespace PSPShuffle {
-	using System;
 	using System.Collections;
 	using System.Windows.Forms;
 
