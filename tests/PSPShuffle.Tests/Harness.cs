@@ -52,7 +52,11 @@ namespace PSPShuffle.Tests {
 		}
 
 		public frmMain start(string sSettingsXml) {
-			File.WriteAllText(sSettings, sSettingsXml);
+			//No settings at all (null) is the first start
+			if(sSettingsXml == null)
+				File.Delete(sSettings);
+			else
+				File.WriteAllText(sSettings, sSettingsXml);
 			frmMain main = new frmMain();
 			aryForms.Add(main);
 			main.Show();

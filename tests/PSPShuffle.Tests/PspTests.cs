@@ -93,5 +93,30 @@ namespace PSPShuffle.Tests {
 			Assert.Equal(6, Directory.GetFiles("/P/PSP/MUSIC/Rock", "*.mp3").Length);
 			Assert.InRange(new DriveInfo("/P").TotalFreeSpace, 8388608, 67108864);
 		}
+		[Fact]
+		public void MusicOfFormatsNotAllowedLeavesItsSpaceToTheAllowedMusic() {
+			for(int i = 0; i < 30; i++)
+				file("music/a" + i + ".at3", 800 * 1024);
+			file("music/m.mp3", 500 * 1024);
+			indexer.index(sIndex, "music", Path.Combine(sMedia, "music"), ((frmMusic)window("music")).getExtensions());
+			frmMain main = start("<?xml version=\"1.0\"?><settings><videos percentage=\"0\" keepdir=\"False\" /><music percentage=\"100\" keepdir=\"False\" allow=\".mp3\" /><photos percentage=\"0\" keepdir=\"False\" /></settings>");
+			//1 MB for music: room for the .mp3 or for one .at3
+			frmMain.dLeaveFree = new DriveInfo("/P").TotalFreeSpace - 1048576;
+			click(main, "btnShuffle");
+			Assert.Equal("Shuffle Complete", aryMessages[aryMessages.Count - 1]);
+			Assert.Equal(new string[] { "/P/PSP/MUSIC/m.mp3" }, Directory.GetFiles("/P/PSP/MUSIC"));
+		}
+
+		[Fact]
+		public void ShuffleTakesSharesOverTwoGigabytes() {
+			psp("disconnect");
+			psp("connect 3g");
+			string sVideo = file("video/v.mp4", 1048576);
+			indexer.index(sIndex, "video", Path.GetDirectoryName(sVideo), ((frmVideo)window("vid")).getExtensions());
+			frmMain main = start("<?xml version=\"1.0\"?><settings><videos percentage=\"100\" keepdir=\"False\" /><music percentage=\"0\" keepdir=\"False\" allow=\".mp3\" /><photos percentage=\"0\" keepdir=\"False\" /></settings>");
+			click(main, "btnShuffle");
+			Assert.Equal("Shuffle Complete", aryMessages[aryMessages.Count - 1]);
+			Assert.True(File.Exists("/P/MP_ROOT/100MNV01/v.mp4"));
+		}
 	}
 }

@@ -27,7 +27,8 @@ namespace PSPShuffle.Tests {
 
 		[Fact]
 		public void ExitSavesSettingsThatTheNextStartRestores() {
-			frmMain main = start("");
+			frmMain main = start(null);
+			Assert.Equal("PSP Not Connected!", text(main, "lblPSPStatus"));
 			((TrackBar)get(main, "tbVideos")).Value = 60;
 			click(main, "mnuOMA");
 			click(main, "mnuPhotoStructure");
@@ -51,12 +52,17 @@ namespace PSPShuffle.Tests {
 		}
 
 		[Fact]
-		public void DisabledIndexingServiceIsNotStartedAtExit() {
+		public void DisabledIndexingServiceIsNotStartedAtExitNorStoppedAtTheNextStart() {
 			frmMain main = start("");
 			click(main, "mnuDisableIndexer");
 			main.Dispose();
 			Assert.Equal(new string[] { "stop" }, serviceRequests());
 			Assert.Contains("<indexer>disabled</indexer>", File.ReadAllText(sSettings));
+
+			main = start(File.ReadAllText(sSettings));
+			Assert.True(((MenuItem)get(main, "mnuDisableIndexer")).Checked);
+			main.Dispose();
+			Assert.Equal(new string[] { "stop" }, serviceRequests());
 		}
 	}
 }

@@ -688,10 +688,10 @@ namespace PSPShuffle {
 			
 			//Load all directories
 			if(this.checkPSPStatus() && this.loadDirectories() && this.loadDisplays("all")) {
+				this.readPercentages();
 				if(bIndexer.Equals(true))
 					this.indexerService("stop");
 				indexer.touch(Application.StartupPath + @"\pspshuffle.index");
-				this.readPercentages();
 				this.tmrPSPConnected.Enabled = true;
 			}
 			
@@ -1074,7 +1074,7 @@ namespace PSPShuffle {
 			if(sDecimal.IndexOf(".") >= 0)
 				sDecimal = sDecimal.Substring(0, sDecimal.IndexOf("."));
 
-			status.setProgessMax(Convert.ToInt32(sDecimal));
+			status.setProgessMax(Convert.ToInt32(Convert.ToInt64(sDecimal) / 1024));
 			status.setProgress(0);
 
 			double dCopiedFiles = 0;
@@ -1131,12 +1131,14 @@ namespace PSPShuffle {
 						}
 
 						//Remove file from ArrayList & update progress bar
-						dCopiedFiles += double.Parse(aryMediaSize[iFile].ToString());
-						dLeftSpace = dLeftSpace - double.Parse(aryMediaSize[iFile].ToString());
+						if(bCopyFile.Equals(true)) {
+							dCopiedFiles += double.Parse(aryMediaSize[iFile].ToString());
+							dLeftSpace = dLeftSpace - double.Parse(aryMediaSize[iFile].ToString());
+						}
 						aryMediaFile.RemoveAt(iFile);
 						aryMediaDir.RemoveAt(iFile);
 						aryMediaSize.RemoveAt(iFile);
-						status.setProgress(Convert.ToInt32(dCopiedFiles.ToString()));
+						status.setProgress(Convert.ToInt32(dCopiedFiles / 1024));
 
 					} else {//if bytes > dLeftSpace then find files that have a chance
 						aryMediaFile.RemoveAt(iFile);
@@ -1254,7 +1256,7 @@ namespace PSPShuffle {
 
 		private bool loadDirectories() {
 			try {
-				FileStream fs = new FileStream(Application.ExecutablePath + ".settings",FileMode.Open);
+				FileStream fs = new FileStream(Application.ExecutablePath + ".settings",FileMode.OpenOrCreate);
 				XmlTextReader xmlr = new XmlTextReader(fs);
 				xmlr.XmlResolver = null;
 				xmlr.WhitespaceHandling = WhitespaceHandling.None;
