@@ -93,6 +93,7 @@ namespace PSPShuffle.Tests {
 			Assert.Equal(6, Directory.GetFiles("/P/PSP/MUSIC/Rock", "*.mp3").Length);
 			Assert.InRange(new DriveInfo("/P").TotalFreeSpace, 8388608, 67108864);
 		}
+
 		[Fact]
 		public void MusicOfFormatsNotAllowedLeavesItsSpaceToTheAllowedMusic() {
 			for(int i = 0; i < 30; i++)
