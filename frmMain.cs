@@ -492,7 +492,7 @@ namespace PSPShuffle {
 			// 
 			this.mnuExit.Index = 2;
 			this.mnuExit.Text = "&Exit";
-			this.mnuExit.Click += new System.EventHandler(this.menuItem2_Click);
+			this.mnuExit.Click += new System.EventHandler(this.mnuExit_Click);
 			// 
 			// menuItem2
 			// 
@@ -547,7 +547,7 @@ namespace PSPShuffle {
 			// 
 			this.mnuAT3.Index = 0;
 			this.mnuAT3.Text = ".at3";
-			this.mnuAT3.Click += new System.EventHandler(this.menuItem11_Click);
+			this.mnuAT3.Click += new System.EventHandler(this.mnuAT3_Click);
 			// 
 			// mnuATP
 			// 
@@ -1379,7 +1379,7 @@ namespace PSPShuffle {
 			photo.Show();
 		}
 
-		private void menuItem2_Click(object sender, System.EventArgs e) {
+		private void mnuExit_Click(object sender, System.EventArgs e) {
 			Application.Exit();
 		}
 
@@ -1472,7 +1472,7 @@ namespace PSPShuffle {
 				mnuPhotoStructure.Checked = false;
 		}
 
-		private void menuItem11_Click(object sender, System.EventArgs e) {
+		private void mnuAT3_Click(object sender, System.EventArgs e) {
 			if(mnuAT3.Checked.Equals(false))
 				mnuAT3.Checked = true;
 			else
