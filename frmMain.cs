@@ -716,7 +716,7 @@ namespace PSPShuffle {
 						Application.DoEvents();
 						status.setLabel("Reading Photos...");
 						Application.DoEvents();
-						status.setProgessMax(result.size());
+						status.setProgressMax(result.size());
 						this.lblAvailPhoto.Text = "Available Photos: " + result.size().ToString();
 						while(result.hasNext()) {
 							string[] aryFile = result.next().ToString().Split(Convert.ToChar("|"));
@@ -747,7 +747,7 @@ namespace PSPShuffle {
 						Application.DoEvents();
 						status.setLabel("Reading Videos...");
 						Application.DoEvents();
-						status.setProgessMax(result.size());
+						status.setProgressMax(result.size());
 						this.lblAvailVideo.Text = "Available Videos: " + result.size().ToString();
 						while(result.hasNext()) {
 							string[] aryFile = result.next().ToString().Split(Convert.ToChar("|"));
@@ -778,7 +778,7 @@ namespace PSPShuffle {
 						Application.DoEvents();
 						status.setLabel("Reading Music...");
 						Application.DoEvents();
-						status.setProgessMax(result.size());
+						status.setProgressMax(result.size());
 						this.lblAvailMusic.Text = "Available Tracks: " + result.size().ToString();
 						while(result.hasNext()) {
 							string[] aryFile = result.next().ToString().Split(Convert.ToChar("|"));
@@ -857,7 +857,7 @@ namespace PSPShuffle {
 				if(diTemp.Exists.Equals(false))
 					diTemp.Create();
 				
-				status.setProgessMax(500);
+				status.setProgressMax(500);
 				int iCount = 1;
 				foreach(FileInfo fi in diTemp.GetFiles()) {
 					fi.Delete();
@@ -1027,16 +1027,16 @@ namespace PSPShuffle {
 
 		private void shuffle(string sDestination, double dPercent, string sType, bool bUseAll, bool bFolders) {
 			
-			//If music x is for Music
-			//If photo x is for photos
-			//If video x is for videos
-			string x = "";
+			//If music sTypeName is for Music
+			//If photo sTypeName is for photos
+			//If video sTypeName is for videos
+			string sTypeName = "";
 			if(sType.Equals("music"))
-				x = "Music";
+				sTypeName = "Music";
 			else if(sType.Equals("photo"))
-				x = "Photos";
+				sTypeName = "Photos";
 			else if(sType.Equals("video"))
-				x = "Videos";
+				sTypeName = "Videos";
 
 			ArrayList aryMediaFile = new ArrayList();
 			ArrayList aryMediaDir = new ArrayList();
@@ -1074,7 +1074,7 @@ namespace PSPShuffle {
 			if(sDecimal.IndexOf(".") >= 0)
 				sDecimal = sDecimal.Substring(0, sDecimal.IndexOf("."));
 
-			status.setProgessMax(Convert.ToInt32(Convert.ToInt64(sDecimal) / 1024));
+			status.setProgressMax(Convert.ToInt32(Convert.ToInt64(sDecimal) / 1024));
 			status.setProgress(0);
 
 			double dCopiedFiles = 0;
@@ -1100,7 +1100,7 @@ namespace PSPShuffle {
 						if(bCopyFile.Equals(true))  {
 							try {
 								Application.DoEvents();
-								status.setLabel("Shuffling " + x + ": " + fiOrigFile.Name);
+								status.setLabel("Shuffling " + sTypeName + ": " + fiOrigFile.Name);
 								DirectoryInfo diDirCheck = new DirectoryInfo(sDestination + aryMediaDir[iFile].ToString());
 
 								if(diDirCheck.Exists.Equals(false))
@@ -1430,9 +1430,9 @@ namespace PSPShuffle {
 				}
 				while (count > 0);
 
-				string sReposnse = sb.ToString();
+				string sResponse = sb.ToString();
 
-				if(sReposnse.Equals(Application.ProductVersion))
+				if(sResponse.Equals(Application.ProductVersion))
 					return false;
 				else
 					return true;

@@ -62,7 +62,7 @@ namespace PSPShuffle {
 			this.lblStatus.Text = sLabel;
 		}
 
-		public void setProgessMax(int iMax) {
+		public void setProgressMax(int iMax) {
 			this.pbStatus.Maximum = iMax;
 		}
 
