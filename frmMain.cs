@@ -721,7 +721,7 @@ namespace PSPShuffle {
 						while(result.hasNext()) {
 							string[] aryFile = result.next().ToString().Split(Convert.ToChar("|"));
 							
-							dMediaSize += Convert.ToDouble(aryFile[5].ToString());
+							dMediaSize += Convert.ToDouble(aryFile[5]);
 							
 							status.setProgress(iCount);
 							iCount++;
@@ -752,7 +752,7 @@ namespace PSPShuffle {
 						while(result.hasNext()) {
 							string[] aryFile = result.next().ToString().Split(Convert.ToChar("|"));
 							
-							dMediaSize += Convert.ToDouble(aryFile[5].ToString());
+							dMediaSize += Convert.ToDouble(aryFile[5]);
 							
 							status.setProgress(iCount);
 							iCount++;
@@ -782,7 +782,7 @@ namespace PSPShuffle {
 						this.lblAvailMusic.Text = "Available Tracks: " + result.size().ToString();
 						while(result.hasNext()) {
 							string[] aryFile = result.next().ToString().Split(Convert.ToChar("|"));
-							dMediaSize += Convert.ToDouble(aryFile[5].ToString());
+							dMediaSize += Convert.ToDouble(aryFile[5]);
 							
 							status.setProgress(iCount);
 							iCount++;
@@ -842,7 +842,7 @@ namespace PSPShuffle {
 
         
 		private void tmrPSPConnected_Tick(object sender, System.EventArgs e) {
-			this	.checkPSPStatus();
+			this.checkPSPStatus();
 		}
 
 		private void tbVideos_Scroll_1(object sender, System.EventArgs e) {
@@ -1193,7 +1193,7 @@ namespace PSPShuffle {
 							aryAllowed = sAllowed.Split(Convert.ToChar("|"));
 							ArrayList aryAct = new ArrayList();
 							for(int i=0; i<aryAllowed.Length; i++)
-								aryAct.Add(aryAllowed[i].ToString());
+								aryAct.Add(aryAllowed[i]);
 							if(aryAct.Contains(".at3"))
 								this.mnuAT3.Checked = true;
 
@@ -1415,17 +1415,13 @@ namespace PSPShuffle {
  
 				Stream resStream = response.GetResponseStream();
  
-				string tempString = null;
 				int count = 0;
 
 				do
 				{
 					count = resStream.Read(buf, 0, buf.Length);
 					if(count != 0)
-					{
-						tempString = Encoding.ASCII.GetString(buf, 0, count);
-						sb.Append(tempString);
-					}
+						sb.Append(Encoding.ASCII.GetString(buf, 0, count));
 
 				}
 				while (count > 0);
